@@ -134,13 +134,14 @@ public class GameTests
         Assert.All(Words, w => Assert.Contains(Places(w), p => p[2] >= p[0] && p[3] >= p[1] && (p[0] == p[2] || p[1] == p[3])));
 
         Run("menu", "mode 2", "play");
-        bool others = false;
-        for (int game = 0; game < 10 && !others; game++, Run("retry"))
+        bool reversed = false, diagonal = false;
+        for (int game = 0; game < 10 && !(reversed && diagonal); game++, Run("retry"))
         {
-            others = Words.Any(w => Places(w).All(p => p[2] < p[0] || p[3] < p[1] || (p[0] != p[2] && p[1] != p[3])));
+            reversed |= Words.Any(w => Places(w).All(p => p[2] < p[0] || (p[2] == p[0] && p[3] < p[1])));
+            diagonal |= Words.Any(w => Places(w).All(p => p[2] != p[0] && p[3] != p[1]));
         }
 
-        Assert.True(others);
+        Assert.True(reversed && diagonal);
     }
 
     [Fact]
