@@ -165,11 +165,6 @@ namespace UnityEngine
             this.y = y;
             this.z = z;
         }
-
-        public override string ToString()
-        {
-            return $"({x:F1}, {y:F1}, {z:F1})";
-        }
     }
 
     public struct Color
