@@ -21,6 +21,7 @@ public class Plugins : MonoBehaviour
 
     private bool laterRate;
     private bool stars;
+    private bool skipableAdPending;
 
     private CategoriesMenu[] categories;
 
@@ -44,7 +45,7 @@ public class Plugins : MonoBehaviour
 
     /// <summary>
     /// Needs at least 3 GamesPlayed and 3 crosswords started since the last ad. For example,
-    /// TotalGames 3 shows an ad and goes back to 0.
+    /// TotalGames 3 shows an ad and goes back to 0; an ad still waiting to show is not asked again.
     /// </summary>
     public void CheckSkipableAd()
     {
@@ -55,7 +56,10 @@ public class Plugins : MonoBehaviour
             int totalGames = PlayerPrefs.GetInt("TotalGames", 0);
             if (totalGames >= 3)
             {
-                StartCoroutine(ShowSkipableAd());
+                if (!skipableAdPending)
+                {
+                    StartCoroutine(ShowSkipableAd());
+                }
                 PlayerPrefs.SetInt("TotalGames", 0);
             }
         }
@@ -207,11 +211,13 @@ public class Plugins : MonoBehaviour
     /// </summary>
     private IEnumerator ShowSkipableAd()
     {
+        skipableAdPending = true;
         while (!Advertisement.IsReady("video"))
         {
             yield return new WaitForSeconds(.25f);
         }
 
+        skipableAdPending = false;
         Advertisement.Show("video");
     }
 }
