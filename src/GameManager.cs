@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour
         return time <= timeTo1Star ? 1 : 0;
     }
 
-    public void IsLoading()
+    public void ShowLoading()
     {
         loading.SetActive(true);
     }

@@ -47,7 +47,7 @@ public class Generator : MonoBehaviour
         SetDataToReset(mode, wordPool, generalMode, diagonal, inverse, timeTo3Stars, timeTo2Stars, timeTo1Star, id);
 
         crossWordId = id;
-        gameManager.IsLoading();
+        gameManager.ShowLoading();
 
         CalculateMultiplier(mode, diagonal, inverse);
 

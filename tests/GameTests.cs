@@ -328,7 +328,7 @@ public class GameTests
     public void Loading_CyclesItsStatesWhileItStays()
     {
         Run("level 1");
-        Scene.current.gameManager.IsLoading();
+        Scene.current.gameManager.ShowLoading();
 
         Engine.Frame(0.3f);
         Has(Program.Show(), "Loading text: Loading.\n");
